@@ -37,7 +37,7 @@ namespace Dial.ExcelLibrary.CellReading
                 case CellValues.Boolean: return GetCellValueForBoolean(cell.CellValue?.InnerText);
                 case CellValues.Number: return GetCellValueForNumber(cell.CellValue?.InnerText);
                 case CellValues.String: return cell.CellValue?.InnerText;
-                case CellValues.InlineString: return cell.CellValue?.InnerText;
+                case CellValues.InlineString: return cell.InlineString?.InnerText;
                 case CellValues.Date: return GetCellValueForDate(cell.CellValue?.InnerText);
                 case CellValues.Error: return string.Empty;
                 default: return string.Empty;

@@ -18,11 +18,11 @@ namespace Dial.ExcelLibrary.Tests
         private const string Main = "xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"";
 
         private const string SheetXml = "<worksheet " + Main + "><sheetData>"
-            + "<row r=\"2\"><c r=\"AA2\" t=\"s\"><v>0</v></c></row>"
-            + "<row r=\"3\"><c r=\"AA3\" t=\"s\"><v>1</v></c><c r=\"AB3\"><v>7</v></c></row>"
+            + "<row r=\"2\"><c r=\"C2\" t=\"inlineStr\"><is><t>Code</t></is></c><c r=\"AA2\" t=\"s\"><v>0</v></c></row>"
+            + "<row r=\"3\"><c r=\"C3\" t=\"str\"><v>C-7</v></c><c r=\"AA3\" t=\"s\"><v>1</v></c><c r=\"AB3\"><v>7</v></c></row>"
             + "<row r=\"5\"><c r=\"B5\" t=\"b\"><v>1</v></c><c r=\"C5\" t=\"b\"><v>0</v></c>"
             + "<c r=\"D5\"><v>1.50</v></c><c r=\"E5\" t=\"str\"><f>\"te\"&amp;\"xt\"</f><v>text</v></c>"
-            + "<c r=\"G5\" s=\"1\"><v>45306</v></c>"
+            + "<c r=\"F5\" t=\"inlineStr\"><is><t>inline text</t></is></c><c r=\"G5\" s=\"1\"><v>45306</v></c>"
             + "<c r=\"H5\" s=\"2\"><v>45306</v></c><c r=\"I5\" t=\"e\"><v>#DIV/0!</v></c><c r=\"J5\"/></row>"
             + "</sheetData></worksheet>";
 
@@ -66,11 +66,13 @@ namespace Dial.ExcelLibrary.Tests
             Assert.Equal("7", cellValue);
         }
 
-        [Fact]
-        public void ReadsCellByHeaderTitleFromHeaderRow()
+        [Theory]
+        [InlineData("Name", "Alice")]
+        [InlineData("Code", "C-7")]
+        public void ReadsCellByHeaderTitleFromHeaderRow(string headerName, string expected)
         {
-            Assert.True(_cellReader.TryGetCellValue("Name", 1u, out var cellValue, OpenWorkbook(2)));
-            Assert.Equal("Alice", cellValue);
+            Assert.True(_cellReader.TryGetCellValue(headerName, 1u, out var cellValue, OpenWorkbook(2)));
+            Assert.Equal(expected, cellValue);
         }
 
         [Theory]
@@ -78,6 +80,7 @@ namespace Dial.ExcelLibrary.Tests
         [InlineData("C5", "false")]
         [InlineData("D5", "1.5")]
         [InlineData("E5", "text")]
+        [InlineData("F5", "inline text")]
         [InlineData("G5", "01/15/2024")]
         [InlineData("H5", "01/15/2024")]
         [InlineData("I5", "")]
