@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Dial.ExcelLibrary.CellReading.Abstractions;
 using Dial.ExcelLibrary.Conversions.Abstractions;
 using Dial.ExcelLibrary.Modeling;
@@ -85,8 +86,10 @@ namespace Dial.ExcelLibrary.CellReading
                 return cellFormat?.NumberFormatId?.Value is 14 or 165;
             }
 
-            // Only lowercase y, m or d are checked, and any one of them marks a date.
-            return numberingFormat.FormatCode.Value.Contains('y') || numberingFormat.FormatCode.Value.Contains('m') || numberingFormat.FormatCode.Value.Contains('d');
+            // Only lowercase y, m or d are checked, and any one of them marks a date. Colour names
+            // in brackets, such as [Red] or [Cyan], are dropped first.
+            var formatCode = Regex.Replace(numberingFormat.FormatCode.Value, @"\[(Black|Blue|Cyan|Green|Magenta|Red|White|Yellow|Color\d+)\]", string.Empty, RegexOptions.IgnoreCase);
+            return formatCode.Contains('y') || formatCode.Contains('m') || formatCode.Contains('d');
         }
 
         public string GetCellValueForDate(string value)

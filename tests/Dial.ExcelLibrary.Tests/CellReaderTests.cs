@@ -23,11 +23,11 @@ namespace Dial.ExcelLibrary.Tests
             + "<row r=\"5\"><c r=\"B5\" t=\"b\"><v>1</v></c><c r=\"C5\" t=\"b\"><v>0</v></c>"
             + "<c r=\"D5\"><v>1.50</v></c><c r=\"E5\" t=\"str\"><f>\"te\"&amp;\"xt\"</f><v>text</v></c>"
             + "<c r=\"F5\" t=\"inlineStr\"><is><t>inline text</t></is></c><c r=\"G5\" s=\"1\"><v>45306</v></c>"
-            + "<c r=\"H5\" s=\"2\"><v>45306</v></c><c r=\"I5\" t=\"e\"><v>#DIV/0!</v></c><c r=\"J5\"/></row>"
+            + "<c r=\"H5\" s=\"2\"><v>45306</v></c><c r=\"I5\" t=\"e\"><v>#DIV/0!</v></c><c r=\"J5\"/><c r=\"L5\" s=\"3\"><v>1.50</v></c></row>"
             + "</sheetData></worksheet>";
 
-        private const string StylesXml = "<styleSheet " + Main + "><numFmts><numFmt numFmtId=\"164\" formatCode=\"dd/mm/yyyy\"/></numFmts>"
-            + "<cellXfs><xf numFmtId=\"0\"/><xf numFmtId=\"14\"/><xf numFmtId=\"164\"/></cellXfs></styleSheet>";
+        private const string StylesXml = "<styleSheet " + Main + "><numFmts><numFmt numFmtId=\"164\" formatCode=\"dd/mm/yyyy\"/><numFmt numFmtId=\"166\" formatCode=\"[Red]0.00\"/></numFmts>"
+            + "<cellXfs><xf numFmtId=\"0\"/><xf numFmtId=\"14\"/><xf numFmtId=\"164\"/><xf numFmtId=\"166\"/></cellXfs></styleSheet>";
 
         private readonly RepresentationConverter _converter = new RepresentationConverter();
 
@@ -84,6 +84,7 @@ namespace Dial.ExcelLibrary.Tests
         [InlineData("G5", "01/15/2024")]
         [InlineData("H5", "01/15/2024")]
         [InlineData("I5", "")]
+        [InlineData("L5", "1.5")]
         public void ConvertsValueByDataType(string excelAddress, string expected)
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
