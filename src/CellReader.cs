@@ -9,7 +9,7 @@ namespace Dial.ExcelLibrary.CellReading
     /// Resolves a cell by its address, by its column and row numbers, or by a header title. It
     /// returns false with a null value when the cell is missing or empty.
     /// </summary>
-    public class CellReader : CellReading.Abstractions.ICellReader
+    public class CellReader : ICellReader
     {
         private readonly IRepresentationConverter _representationConverter;
         private readonly ICellReaderServices _cellReaderServices;
