@@ -83,7 +83,7 @@ namespace Dial.ExcelLibrary.CellReading
             if (numberingFormat?.FormatCode?.Value == null)
             {
                 // Without a custom format code, only number format ids 14 and 165 count as dates.
-                return cellFormat?.NumberFormatId?.Value is 14 or 165;
+                return cellFormat?.NumberFormatId?.Value is (uint)CellFormats.DateShort or (uint)CellFormats.DateLong;
             }
 
             // Only lowercase y, m or d are checked, and any one of them marks a date. Colour names
